@@ -39,13 +39,12 @@ public class begin : MonoBehaviour
             return;
         }
 
-        // Once enough presses are counted the intro turns itself off, but the rest of this frame
-        // still runs.
         if( push >= maxMove )
         {
             music.Stop();
             player.enabled = true;
             this.enabled = false;
+            return;
         }
 
 
