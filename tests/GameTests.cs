@@ -214,7 +214,7 @@ public class GameTests
         {
             Frame(0.5f, "", animation);
             return renderer.material.mainTextureOffset.x;
-        });
+        }).ToArray();
         Assert.Equal(new[] { 1f, 1, 2, 2, 0, 0 }, shown);
 
         animation.gameObject.SendMessage("OnBecameInvisible");
