@@ -46,19 +46,18 @@ public class TextureManager : MonoBehaviour
     }
     private void HugeOffset()
     {
-        // Keeping the block origin below (width / blockSize - 1) * blockSize keeps every block
-        // inside the texture; with width 64 and blockSize 8, origins fall in 0..47.
+        // Keeping the block origin below (side / blockSize - 1) * blockSize keeps every block
+        // inside the texture; with width 64 and blockSize 8, x origins fall in 0..55.
         int range = (inGameTexture.width / blockSize) - 1;
+        int rangeY = (inGameTexture.height / blockSize) - 1;
         int2 offset1 = new int2();
         int2 offset2 = new int2();
 
 
         // On génère les deux blocs en fonction de la taille de la texture
         // Afin d'éviter les pixels noirs sur les bords
-        offset1 = returnRandomPos ( range * blockSize, range * blockSize);
-        // Both ranges use the width, so a texture taller than it is wide never has its upper
-        // blocks picked.
-        offset2 = returnRandomPos(range * blockSize, range * blockSize);
+        offset1 = returnRandomPos ( range * blockSize, rangeY * blockSize);
+        offset2 = returnRandomPos(range * blockSize, rangeY * blockSize);
 
         Color[] t1 = inGameTexture.GetPixels(offset1.x, offset1.y, blockSize, blockSize);
         Color[] t2 = inGameTexture.GetPixels(offset2.x, offset2.y, blockSize, blockSize);
@@ -98,12 +97,11 @@ public class TextureManager : MonoBehaviour
 
         n = inGameTexture.GetPixel(pos2.x, pos2.y);
         n.g = c.g;
-        // Stepping back from the right neighbour returns to pos2's column, so green lands on pos2
-        // itself unless the earlier wrap happened.
+        // Stepping back from the right neighbour returns to pos2's column, so green lands on pos2.
         p.x = --p.x;
         if (p.x < 0)
         {
-            p.x = inGameTexture.width;
+            p.x = inGameTexture.width - 1;
         }
         inGameTexture.SetPixel(p.x, p.y, n);
 
@@ -114,7 +112,7 @@ public class TextureManager : MonoBehaviour
         p.y = --p.y;
         if (p.y < 0)
         {
-            p.y = inGameTexture.height;
+            p.y = inGameTexture.height - 1;
         }
         inGameTexture.SetPixel(p.x, p.y, n);
     }

@@ -44,17 +44,18 @@ public class testColorOffset : MonoBehaviour
 
     private void HugeOffset()
     {
-        // Block origins stay below (width / blockSize - 1) * blockSize, so 8-pixel blocks on a
-        // 64-wide texture start at 0..47.
+        // Block origins stay below (side / blockSize - 1) * blockSize, so 8-pixel blocks on a
+        // 64-wide texture start at x 0..55.
         int range = (inGameTexture.width / blockSize) - 1;
+        int rangeY = (inGameTexture.height / blockSize) - 1;
         int2 offset1 = new int2();
         int2 offset2 = new int2();
 
 
         // On génère les deux blocs en fonction de la taille de la texture
         // Afin d'éviter les pixels noirs sur les bords
-        offset1 = returnRandomPos ( range * blockSize, range * blockSize);
-        offset2 = returnRandomPos(range * blockSize, range * blockSize);
+        offset1 = returnRandomPos ( range * blockSize, rangeY * blockSize);
+        offset2 = returnRandomPos(range * blockSize, rangeY * blockSize);
 
         Color[] t1 = inGameTexture.GetPixels(offset1.x, offset1.y, blockSize, blockSize);
         Color[] t2 = inGameTexture.GetPixels(offset2.x, offset2.y, blockSize, blockSize);
@@ -97,7 +98,7 @@ public class testColorOffset : MonoBehaviour
         p.x = --p.x;
         if (p.x < 0)
         {
-            p.x = inGameTexture.width;
+            p.x = inGameTexture.width - 1;
         }
         inGameTexture.SetPixel(p.x, p.y, n);
 
@@ -107,7 +108,7 @@ public class testColorOffset : MonoBehaviour
         p.y = --p.y;
         if (p.y < 0)
         {
-            p.y = inGameTexture.height;
+            p.y = inGameTexture.height - 1;
         }
         inGameTexture.SetPixel(p.x, p.y, n);
     }

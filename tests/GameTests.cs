@@ -28,12 +28,15 @@ public class GameTests
         }
     }
 
-    private static Texture2D Picture()
+    private static Texture2D Picture(int height = 64)
     {
-        var t = new Texture2D(64, 64);
-        t.SetPixels(Enumerable.Range(0, 4096).Select(i => new Color(i, 0, 0)).ToArray());
+        var t = new Texture2D(64, height);
+        t.SetPixels(Enumerable.Range(0, 64 * height).Select(i => new Color(i, 0, 0)).ToArray());
         return t;
     }
+
+    private static void RowsKept(Texture2D t) =>
+        Assert.All(t.GetPixels().Select((c, i) => (int)c.r / 64 == i / 64), Assert.True);
 
     [Fact]
     public void GlitchChangesOnlyTheCopyAndInitializeRestoresIt()
@@ -52,9 +55,12 @@ public class GameTests
         glitch.gameObject.SendMessage("Initialize");
         Assert.Equal(clean, glitch.inGameTexture.GetPixels());
 
+        // Blocks only, on a wide texture.
+        glitch.inGameTexture = Picture(8);
         glitch.rgbIterations = 0;
+        glitch.flipIterations = 10;
         glitch.Bug();
-        Assert.Equal(clean.OrderBy(c => c.r), glitch.inGameTexture.GetPixels().OrderBy(c => c.r));
+        RowsKept(glitch.inGameTexture);
     }
 
     [Fact]
@@ -73,6 +79,14 @@ public class GameTests
         Assert.Equal(clean, test.inGameTexture.GetPixels());
         Frame(0.5f, "Space", test);
         Assert.NotEqual(clean, test.inGameTexture.GetPixels());
+
+        test.inGameTexture = Picture(8);
+        test.iterations = 0;
+        for (int i = 0; i < 10; i++)
+        {
+            Frame(0.5f, "Space", test);
+        }
+        RowsKept(test.inGameTexture);
     }
 
     [Fact]
