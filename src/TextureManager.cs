@@ -86,7 +86,7 @@ public class TextureManager : MonoBehaviour
         n = inGameTexture.GetPixel(pos2.x, pos2.y);
         n.r = c.r;
         // The red of the source pixel goes one pixel right of pos2, wrapping to column 0.
-        p.x = ++p.x;
+        p.x++;
 
         if ( p.x >= inGameTexture.width )
         {
@@ -98,7 +98,7 @@ public class TextureManager : MonoBehaviour
         n = inGameTexture.GetPixel(pos2.x, pos2.y);
         n.g = c.g;
         // Stepping back from the right neighbour returns to pos2's column, so green lands on pos2.
-        p.x = --p.x;
+        p.x--;
         if (p.x < 0)
         {
             p.x = inGameTexture.width - 1;
@@ -109,7 +109,7 @@ public class TextureManager : MonoBehaviour
         n.b = c.b;
 
         // Blue lands one row below, in the column left in p.x by the green step.
-        p.y = --p.y;
+        p.y--;
         if (p.y < 0)
         {
             p.y = inGameTexture.height - 1;

@@ -84,7 +84,7 @@ public class testColorOffset : MonoBehaviour
 
         n = inGameTexture.GetPixel(pos2.x, pos2.y);
         n.r = c.r;
-        p.x = ++p.x;
+        p.x++;
 
         if ( p.x >= inGameTexture.width )
         {
@@ -95,7 +95,7 @@ public class testColorOffset : MonoBehaviour
 
         n = inGameTexture.GetPixel(pos2.x, pos2.y);
         n.g = c.g;
-        p.x = --p.x;
+        p.x--;
         if (p.x < 0)
         {
             p.x = inGameTexture.width - 1;
@@ -105,7 +105,7 @@ public class testColorOffset : MonoBehaviour
         n = inGameTexture.GetPixel(pos2.x, pos2.y);
         n.b = c.b;
 
-        p.y = --p.y;
+        p.y--;
         if (p.y < 0)
         {
             p.y = inGameTexture.height - 1;
