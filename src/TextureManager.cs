@@ -50,14 +50,12 @@ public class TextureManager : MonoBehaviour
         // inside the texture; with width 64 and blockSize 8, x origins fall in 0..55.
         int range = (inGameTexture.width / blockSize) - 1;
         int rangeY = (inGameTexture.height / blockSize) - 1;
-        int2 offset1 = new int2();
-        int2 offset2 = new int2();
 
 
         // On génère les deux blocs en fonction de la taille de la texture
         // Afin d'éviter les pixels noirs sur les bords
-        offset1 = returnRandomPos ( range * blockSize, rangeY * blockSize);
-        offset2 = returnRandomPos(range * blockSize, rangeY * blockSize);
+        int2 offset1 = returnRandomPos ( range * blockSize, rangeY * blockSize);
+        int2 offset2 = returnRandomPos(range * blockSize, rangeY * blockSize);
 
         Color[] t1 = inGameTexture.GetPixels(offset1.x, offset1.y, blockSize, blockSize);
         Color[] t2 = inGameTexture.GetPixels(offset2.x, offset2.y, blockSize, blockSize);
